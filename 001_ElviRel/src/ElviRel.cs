@@ -23,7 +23,7 @@ namespace ElviRel
         public ElviRel()
         {
             InitializeComponent();
-            ConfigFilePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Remove(0, 6) + "\\DATA\\sp.nshc";
+            ConfigFilePath = Path.Combine(Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "DATA", "sp.nshc");
         }
 
         protected override void OnStart(string[] args)

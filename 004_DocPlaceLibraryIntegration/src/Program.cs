@@ -63,6 +63,12 @@ namespace DocPlace.Library.Integration
         [DllImport("user32.dll")]
         private static extern IntPtr GetForegroundWindow();
 
+        // An explicit static constructor keeps the setup from running before the first use of
+        // Program.Instance, so a delete request still sets nothing up.
+        static Program()
+        {
+        }
+
         private Program()
         {
             debugMode = false;

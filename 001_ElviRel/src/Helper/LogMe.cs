@@ -84,8 +84,9 @@ namespace ElviRel.Helper
             config.AddTarget(eventTarget);
 
             // Step 4. Define rules
-            config.AddRuleForAllLevels(consoleTarget);
-            config.AddRuleForAllLevels(fileTarget);
+            // Only ElviRel's own loggers are routed, so Quartz's diagnostics stay out of the log.
+            config.AddRuleForAllLevels(consoleTarget, "ElviRel.*");
+            config.AddRuleForAllLevels(fileTarget, "ElviRel.*");
 
 
             // Step 5. Activate the configuration

@@ -20,7 +20,7 @@ namespace ElviRel.Models
     /// </summary>
     public class HealthCheckerJob : IJob
     {
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             // The key must match the one used when the job is scheduled. The cast throws if the
             // entry is missing or of another type.
@@ -73,7 +73,7 @@ namespace ElviRel.Models
 
             }
             LogMe.Add(serviceParams.ServiceName + " servisi kontrol edildi.", LogType.Info);
-
+            return Task.CompletedTask;
         }
 
         /// <summary>

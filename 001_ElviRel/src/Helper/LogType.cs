@@ -1,0 +1,9 @@
+namespace ElviRel.Helper
+{
+    public enum LogType
+    {
+        Error,
+        Info,
+        Trace
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElviRel.Models
+{
+    public enum FrequencyType
+    {
+        ftSeconds,
+        ftMinutes,
+        ftHour,
+        ftDay
+    }
+}

@@ -1,0 +1,6 @@
+namespace NetOpenX.Rest.Client.Model.NetOpenX
+{
+	public class Meta
+	{
+	}
+}
