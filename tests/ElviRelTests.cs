@@ -44,9 +44,9 @@ namespace Tests
             return File.Exists(logFile) ? File.ReadAllText(logFile) : "";
         }
 
-        private static string Entry(bool active, string name, int seconds)
+        private static string Entry(bool active, string name)
         {
-            return "{ \"Active\": " + (active ? "true" : "false") + ", \"MachineName\": \"localhost\", \"ServiceName\": \"" + name + "\", \"CheckFrequency\": " + seconds + ", \"CheckFrequencyType\": 0, \"StartDate\": \"" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\", \"CheckAndStartOnStopped\": true }";
+            return "{ \"Active\": " + (active ? "true" : "false") + ", \"MachineName\": \"localhost\", \"ServiceName\": \"" + name + "\", \"CheckFrequency\": 1, \"CheckFrequencyType\": 3, \"StartDate\": \"" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\", \"CheckAndStartOnStopped\": true }";
         }
 
         private static void CallService(ElviRel.ElviRel service, string method)
@@ -64,7 +64,7 @@ namespace Tests
         public void StartSchedulesActiveEntriesAndStopRemovesThem()
         {
             Directory.CreateDirectory(DataFolder);
-            File.WriteAllText(Path.Combine(DataFolder, "sp.nshc"), "{ \"Services\": [ " + Entry(true, "SvcA", 3600) + ", " + Entry(false, "SvcB", 3600) + ", " + Entry(true, "SvcC", 3600) + " ] }");
+            File.WriteAllText(Path.Combine(DataFolder, "sp.nshc"), "{ \"Services\": [ " + Entry(true, "SvcA") + ", " + Entry(false, "SvcB") + ", " + Entry(true, "SvcC") + " ] }");
             ElviRel.ElviRel service = new ElviRel.ElviRel();
 
             CallService(service, "OnStart");
