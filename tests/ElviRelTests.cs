@@ -200,5 +200,22 @@ namespace Tests
             // Nothing listens any more: no answer counts as healthy.
             Assert.True(call());
         }
+
+        [Fact]
+        public void TheDefaultMachineNameLocalhostCountsAsThisMachine()
+        {
+            Assert.True(new HealthCheckerJob().IsSameMachine("localhost"));
+        }
+
+        private class WithHiddenCount
+        {
+            internal int Count { get; set; }
+        }
+
+        [Fact]
+        public void MapToCopiesNonPublicPropertiesToo()
+        {
+            Assert.Equal(3, new WithHiddenCount { Count = 3 }.MapTo(new WithHiddenCount()).Count);
+        }
     }
 }

@@ -16,8 +16,10 @@ namespace ElviRel
 
         private void ServiceInstaller_AfterInstall(object sender, System.Configuration.Install.InstallEventArgs e)
         {
-            ServiceController serviceController = new ServiceController(this.serviceInstaller1.ServiceName);
-            serviceController.Start();
+            using (ServiceController serviceController = new ServiceController(this.serviceInstaller1.ServiceName))
+            {
+                serviceController.Start();
+            }
         }
     }
 }

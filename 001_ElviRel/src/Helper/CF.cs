@@ -28,8 +28,8 @@ namespace ElviRel.Helper
             var aReadWriteProps = aSourceProps.Intersect(aTargetProps).ToList();
             foreach (var aReadWriteProp in aReadWriteProps)
             {
-                var value = aSource.GetType().GetProperty(aReadWriteProp.Name).GetValue(aSource, null);
-                aTarget.GetType().GetProperty(aReadWriteProp.Name).SetValue(aTarget, value, null);
+                var value = aSource.GetType().GetProperty(aReadWriteProp.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aSource, null);
+                aTarget.GetType().GetProperty(aReadWriteProp.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic).SetValue(aTarget, value, null);
             }
 
             return aTarget;

@@ -87,6 +87,7 @@ namespace ElviRel.Helper
             // Only ElviRel's own loggers are routed, so Quartz's diagnostics stay out of the log.
             config.AddRuleForAllLevels(consoleTarget, "ElviRel.*");
             config.AddRuleForAllLevels(fileTarget, "ElviRel.*");
+            config.AddRuleForAllLevels(eventTarget, "ElviRel.*");
 
 
             // Step 5. Activate the configuration

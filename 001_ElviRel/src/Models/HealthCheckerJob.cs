@@ -161,8 +161,9 @@ namespace ElviRel.Models
 
         public bool IsSameMachine(string pMachineName)
         {
-            // Only an exact, case-sensitive match with Environment.MachineName counts as local.
-            return pMachineName == Environment.MachineName;
+            // An exact, case-sensitive match with Environment.MachineName, or "localhost" in any
+            // case, counts as local.
+            return pMachineName == Environment.MachineName || string.Equals(pMachineName, "localhost", StringComparison.OrdinalIgnoreCase);
         }
         public void KillServiceProcesses(string pMachineName, string pServiceName)
         {
