@@ -547,15 +547,17 @@ namespace DocPlace.Library.Integration
 
         private static void ExecuteApp(string filePath, string args)
         {
-            Process process = new Process();
-            // With UseShellExecute false, filePath must be an executable file, not a document. The
-            // arguments are passed unsplit, with their quotes.
-            process.StartInfo.UseShellExecute = false;
-            process.StartInfo.CreateNoWindow = true;
-            process.StartInfo.FileName = filePath;
-            process.StartInfo.Arguments = args;
-            process.EnableRaisingEvents = false;
-            process.Start();
+            using (Process process = new Process())
+            {
+                // With UseShellExecute false, filePath must be an executable file, not a document. The
+                // arguments are passed unsplit, with their quotes.
+                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.CreateNoWindow = true;
+                process.StartInfo.FileName = filePath;
+                process.StartInfo.Arguments = args;
+                process.EnableRaisingEvents = false;
+                process.Start();
+            }
         }
 
         /// <summary>

@@ -249,7 +249,7 @@ namespace DocPlace.Library.Integration
                 WriteDebugLog(string.Format("AssemblyLoad    - Name: {0}, RequestingAssembly: {1}", args.Name, args.RequestingAssembly));
 
                 cachedAssembly = Assembly.LoadFile(foundFile.FullName);
-                assemblyList.Add(cachedAssembly.FullName, cachedAssembly);
+                assemblyList[cachedAssembly.FullName] = cachedAssembly;
 
                 WriteDebugLog(string.Format("AssemblyListAdd - Name: {0}", cachedAssembly.FullName));
 
