@@ -18,9 +18,9 @@ namespace ElviRel.Helper
                 });
         }
 
-        public static T DeSerialize(string xml)
+        public static T DeSerialize(string json)
         {
-            return JsonConvert.DeserializeObject<T>(xml,
+            return JsonConvert.DeserializeObject<T>(json,
                  new JsonSerializerSettings
                  {
                      NullValueHandling = NullValueHandling.Ignore,

@@ -83,14 +83,14 @@ namespace ElviRel.Helper
 
             config.AddTarget(eventTarget);
 
-            // Step 4. Define rules
+            // Define rules
             // Only ElviRel's own loggers are routed, so Quartz's diagnostics stay out of the log.
             config.AddRuleForAllLevels(consoleTarget, "ElviRel.*");
             config.AddRuleForAllLevels(fileTarget, "ElviRel.*");
             config.AddRuleForAllLevels(eventTarget, "ElviRel.*");
 
 
-            // Step 5. Activate the configuration
+            // Activate the configuration
             LogManager.Configuration = config;
             // The static logger field was created before this method ran, so existing loggers must
             // be reconfigured to see the new targets.

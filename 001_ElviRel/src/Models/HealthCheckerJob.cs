@@ -248,12 +248,11 @@ namespace ElviRel.Models
         private bool RestApiCall(string path)
         {
             LogMe.Add(path + " adresinden health check yapılıyor", LogType.Info);
-            string baseAdress = path;
             string clientPath = "";
             var client = new HttpClient();
             try
             {
-                client.BaseAddress = new Uri(baseAdress);
+                client.BaseAddress = new Uri(path);
                 // Add an Accept header for JSON format.  
                 client.DefaultRequestHeaders.Accept.Add(
                    new MediaTypeWithQualityHeaderValue("application/json"));
