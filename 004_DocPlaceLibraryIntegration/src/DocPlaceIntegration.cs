@@ -395,7 +395,7 @@ namespace DocPlace.Library.Integration
                 Program.WriteDebugLog("DocPlaceConnectionInstance Created");
 
                 Program.WriteDebugLog("DocPlaceConnectionType Creating");
-                docPlaceConnectionType = docPlaceConnectionInstance.GetType() as Type;
+                docPlaceConnectionType = docPlaceConnectionInstance.GetType();
                 Program.WriteDebugLog("DocPlaceConnectionType Created");
 
                 isCreateDocPlaceAppDomain = (docPlaceConnectionInstance != null && docPlaceConnectionType != null);

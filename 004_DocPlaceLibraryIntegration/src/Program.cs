@@ -280,7 +280,7 @@ namespace DocPlace.Library.Integration
         /// </summary>
         private static bool UpdateFiles(string sourcePath, string targetPath)
         {
-            IntPtr currProcess = IntPtr.Zero;
+            IntPtr foregroundWindow = IntPtr.Zero;
 
             try
             {
@@ -290,7 +290,7 @@ namespace DocPlace.Library.Integration
                 {
                     // Remembers the active window so focus can be handed back after the splash
                     // form closes.
-                    currProcess = GetForegroundWindow();
+                    foregroundWindow = GetForegroundWindow();
                 }
                 catch
                 {
@@ -383,7 +383,7 @@ namespace DocPlace.Library.Integration
 
                     if (isCreateDesktopShortcut)
                     {
-                        CreateAppDesktopShortcut(targetPath, "DocPlace.exe", "Dorravan DocPlace");
+                        CreateAppDesktopShortcut(targetPath, AppExeName, "Dorravan DocPlace");
                     }
                 }
                 #endregion
@@ -400,9 +400,9 @@ namespace DocPlace.Library.Integration
 
                 try
                 {
-                    if (currProcess != IntPtr.Zero)
+                    if (foregroundWindow != IntPtr.Zero)
                     {
-                        SetForegroundWindow(currProcess);
+                        SetForegroundWindow(foregroundWindow);
                     }
                 }
                 catch
